@@ -17,7 +17,7 @@ namespace WELTEVAN.Residente.Core
         /// No retry wrapper here, unlike the AppVersion calls: a single failed prevalidation
         /// reaches the caller at once.
         /// </summary>
-        public static string PrevalidarResidente(string strXmlEntrada, string tipoArchivo, Usuario usr)
+        public static string PrevalidarResidente(string strXmlEntrada, string tipoArchivo, WELTEVAN.Residente.Entities.Usuario usr)
         {
             return pvPrevalidarResidente(strXmlEntrada, tipoArchivo, usr);
         }
@@ -26,7 +26,7 @@ namespace WELTEVAN.Residente.Core
         /// Reads the session id, user name and access key from usr, so a null usr throws before any
         /// request is sent.
         /// </summary>
-        private static string pvPrevalidarResidente(string strXmlEntrada, string tipoArchivo, Usuario usr)
+        private static string pvPrevalidarResidente(string strXmlEntrada, string tipoArchivo, WELTEVAN.Residente.Entities.Usuario usr)
         {
             switch (System.Configuration.ConfigurationManager.AppSettings["activeService"].ToUpper())
             {

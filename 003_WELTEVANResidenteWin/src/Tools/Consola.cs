@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using WELTEVAN.Residente.Entities;
 
 namespace WELTEVAN.Residente.Win.Tools
 {

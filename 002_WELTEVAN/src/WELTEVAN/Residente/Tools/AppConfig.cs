@@ -37,13 +37,13 @@ namespace WELTEVAN.Residente.Tools
         /// </summary>
         public void LoadAppConfig(int idSession)
         {
-            string config = AppVersion.GetConfiguracionResidenteNet(idSession, ConfigurationManager.AppSettings["activeService"].ToString());
+            string config = AppVersion.GetConfiguracionResidenteNet(idSession);
             // An empty string means the service holds no settings for this session. Defaults are
             // stored, then read back so the XML parsed below is what the service holds.
             if (config.Length == 0)
             {
-                AppVersion.SetConfiguracionResidenteNet(Configuracion.CreateXMLappSettings(), idSession, ConfigurationManager.AppSettings["activeService"].ToString());
-                config = AppVersion.GetConfiguracionResidenteNet(idSession, ConfigurationManager.AppSettings["activeService"].ToString());
+                AppVersion.SetConfiguracionResidenteNet(Configuracion.CreateXMLappSettings(), idSession);
+                config = AppVersion.GetConfiguracionResidenteNet(idSession);
             }
 
 
@@ -93,9 +93,7 @@ namespace WELTEVAN.Residente.Tools
         Config.Select(key => new XElement("key",
             new XElement("Nombre", key.Nombre),
             new XElement("Valor", key.Valor))))).ToString();
-            // The service name here comes from the loaded "activeService" key, not from the
-            // application settings.
-            AppVersion.SetConfiguracionResidenteNet(config, idSession, Config.Where(x => x.Nombre == "activeService").First().Valor);
+            AppVersion.SetConfiguracionResidenteNet(config, idSession);
             Configuracion.ActualizarXMLappSettings(config);
 
         }

@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using WELTEVAN.Residente.Entities;
+using WELTEVAN.Residente.Core.Tools;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using System.Diagnostics;
 

@@ -24,7 +24,7 @@ namespace WELTEVAN.Residente.Tools
             AppConfig appConfig = AppConfig.Instance;
             Version _version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
-            DataSet ds = AppVersion.AgentVersionCheck(idSession, appConfig.Get("activeService"));            
+            DataSet ds = AppVersion.AgentVersionCheck(idSession);            
             if(ds.Tables.Count > 0)
             {
                 var appInfo =
@@ -64,7 +64,7 @@ namespace WELTEVAN.Residente.Tools
                         {
 
                             // se buscan los datos del instalador de descarga para hacer la actualizacion
-                            DataSet dsInfoInstallerVersion = AppVersion.GetInfoVersionResidenteNet(_version.Major + "." + _version.Minor, appConfig.Get("activeService"));
+                            DataSet dsInfoInstallerVersion = AppVersion.GetInfoVersionResidenteNet(_version.Major + "." + _version.Minor);
                             var appInfoActual =
                             (from data in dsInfoInstallerVersion.Tables[0].Select()
                              select new
