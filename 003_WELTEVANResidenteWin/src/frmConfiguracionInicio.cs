@@ -65,8 +65,10 @@ namespace WELTEVAN.Residente.Win
                 // Re-reading makes the selection match what is actually stored, so a failed write
                 // snaps back to the previous option. That fires the previous option's handler,
                 // which writes the same value again. On the next read the value is unchanged and
-                // no event fires, so it stops.
-                LeerConfiguracionDelRegistro();
+                // no event fires, so it stops. The button being unchecked does not re-read: the
+                // siblings are unchecked before the new option's handler runs, and a read then would
+                // restore the old option before the new one is written.
+                if (rbNoIniciar.Checked) LeerConfiguracionDelRegistro();
             }
         }
 
@@ -94,7 +96,7 @@ namespace WELTEVAN.Residente.Win
             }
             finally
             {
-                LeerConfiguracionDelRegistro();
+                if (rbIniciarConSO.Checked) LeerConfiguracionDelRegistro();
             }
         }
 
@@ -122,7 +124,7 @@ namespace WELTEVAN.Residente.Win
             }
             finally
             {
-                LeerConfiguracionDelRegistro();
+                if (rbInicioDemorado.Checked) LeerConfiguracionDelRegistro();
             }
         }
 
