@@ -42,6 +42,8 @@ namespace WELTEVAN.Residente.Tests
                 Assert.True(EnPantalla(aviso, () => aviso.Controls[0].Controls.Cast<Control>()
                     .Any(c => c.Text == @"La clave devolvió un valor no contemplado: C:\Otro\programa.exe")));
                 EnPantalla(aviso, () => { aviso.Close(); return true; });
+                // Once the box is disposed, the Load that showed it has finished.
+                Esperar(() => aviso.IsDisposed ? aviso : null);
 
                 Form pantalla = Esperar(() => Application.OpenForms.OfType<frmConfiguracionInicio>().FirstOrDefault(f => f.Visible));
                 Assert.False(EnPantalla(pantalla, () => pantalla.Controls.Find("groupBox1", true)[0].Controls.OfType<RadioButton>().Any(r => r.Checked)));

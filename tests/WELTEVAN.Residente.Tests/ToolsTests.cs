@@ -88,7 +88,7 @@ namespace WELTEVAN.Residente.Tests
         }
 
         [Fact]
-        public void CoreLog_ConEnviarErrores1_EnviaElErrorPorEmailAEmailDirLocal()
+        public async Task CoreLog_ConEnviarErrores1_EnviaElErrorPorEmailAEmailDirLocal()
         {
             TcpListener smtp = new TcpListener(IPAddress.Loopback, 25);
             smtp.Start();
@@ -97,9 +97,9 @@ namespace WELTEVAN.Residente.Tests
                 Task<string> email = Task.Run(() => RecibirEmail(smtp));
                 ServicioFixture.ConOtraConfiguracion("EnviarErrores", "1", () =>
                     WELTEVAN.Residente.Core.Log.Instance.EscribirLog(new Exception("Error para enviar por email")));
-                Assert.True(email.Wait(10000));
-                Assert.Contains("Subject: Error en Residente.Net", email.Result);
-                Assert.Contains("Error para enviar por email", email.Result);
+                Assert.Same(email, await Task.WhenAny(email, Task.Delay(10000)));
+                Assert.Contains("Subject: Error en Residente.Net", await email);
+                Assert.Contains("Error para enviar por email", await email);
             }
             finally
             {
