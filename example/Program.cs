@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Linq;
 using WELTEVAN.Residente.Core;
 using WELTEVAN.Residente.Entities;
 using WELTEVAN.Residente.Tools;

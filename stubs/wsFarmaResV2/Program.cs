@@ -71,6 +71,10 @@ public class ServicioFarmaRes : IwsFarmaResV2
             return sesiones.TryGetValue(idSession, out string usuario) ? usuario : throw new Exception(Constantes.ErrorSesionUsuario);
     }
 
+    // Whether user, password and session id (as text) name an open session of that user; call inside lock (sesiones).
+    private bool SesionAbierta(string nombreUsuario, string clave, string idSession, out int id) =>
+        int.TryParse(idSession, out id) && BuscarUsuario(nombreUsuario, clave) != null && sesiones.TryGetValue(id, out string usuario) && usuario == nombreUsuario;
+
     public string Validar_Usuario_Contrasena2(string nombreUsuario, string clave, string ip)
     {
         if (BuscarUsuario(nombreUsuario, clave) == null) return "Usuario o contraseña incorrectos";
@@ -91,7 +95,7 @@ public class ServicioFarmaRes : IwsFarmaResV2
     {
         lock (sesiones)
         {
-            if (BuscarUsuario(nombreUsuario, clave) == null || !int.TryParse(idSession, out int id) || !sesiones.TryGetValue(id, out string usuario) || usuario != nombreUsuario)
+            if (!SesionAbierta(nombreUsuario, clave, idSession, out int id))
                 return "No se pudo cerrar la sesión: usuario, contraseña o sesión incorrectos";
             sesiones.Remove(id);
             return "Sesión " + id + " cerrada";
@@ -112,7 +116,7 @@ public class ServicioFarmaRes : IwsFarmaResV2
     public string PreValidar_Residente(string strXmlEntrada, string tipoArchivo, string idSession, string nombreUsuario, string clave)
     {
         lock (sesiones)
-            if (BuscarUsuario(nombreUsuario, clave) == null || !int.TryParse(idSession, out int id) || !sesiones.TryGetValue(id, out string usuario) || usuario != nombreUsuario)
+            if (!SesionAbierta(nombreUsuario, clave, idSession, out _))
                 return Constantes.msgRespuestaSinSesion;
         if (string.IsNullOrWhiteSpace(strXmlEntrada)) return Constantes.msgRespuestaMensajeVacio;
         XElement receta;
