@@ -97,16 +97,15 @@ namespace WELTEVAN.Residente.Core
                     writer.Write(log);
                 }
 
-                // Email goes out only when this setting is exactly "1". If it or any email setting
-                // below is absent, the exception is caught below after the entry was already
-                // written.
-                if (ConfigurationManager.AppSettings["EnviarErrores"].ToString() == "1")
+                // Email goes out only when this setting is exactly "1". An absent email setting
+                // makes the send fail, and the entry already written is still returned.
+                if (ConfigurationManager.AppSettings["EnviarErrores"] == "1")
                 {
-                    bool ss = internet.EnviarEmail(System.Configuration.ConfigurationManager.AppSettings["EmailDestinatarioErrores"].ToString(),//Email destinatario
-                        System.Configuration.ConfigurationManager.AppSettings["EmailCopiaErrores"].ToString(),//Email copias
+                    bool ss = internet.EnviarEmail(System.Configuration.ConfigurationManager.AppSettings["EmailDestinatarioErrores"],//Email destinatario
+                        System.Configuration.ConfigurationManager.AppSettings["EmailCopiaErrores"],//Email copias
                         log.ToString(), //Cuerpo del email
-                        System.Configuration.ConfigurationManager.AppSettings["EmailTituloErrores"].ToString(),//Title Email
-                        System.Configuration.ConfigurationManager.AppSettings["EmailDirLocal"].ToString(), // SMTP  Dir
+                        System.Configuration.ConfigurationManager.AppSettings["EmailTituloErrores"],//Title Email
+                        System.Configuration.ConfigurationManager.AppSettings["EmailDirLocal"], // SMTP  Dir
                         null                                    //Pasword
                         );
                 }

@@ -22,10 +22,10 @@ namespace WELTEVAN.Residente.Core
             {
                 try
                 {
-                    WebClient client = new WebClient();
-                    // This is read again on every call that uses it, so each login makes its own
-                    // request to this service.
-                    return client.DownloadString("http://icanhazip.com");
+                    using (WebClient client = new WebClient())
+                        // This is read again on every call that uses it, so each login makes its own
+                        // request to this service.
+                        return client.DownloadString("http://icanhazip.com");
                 }
                 catch
                 {

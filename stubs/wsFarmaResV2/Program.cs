@@ -187,18 +187,7 @@ public class ServicioFarmaRes : IwsFarmaResV2
         string usuario = UsuarioDeSesion(idSession);
         XElement recibida = XElement.Parse(xmlConfigActual);
         lock (configuraciones)
-        {
-            if (!configuraciones.TryGetValue(usuario, out XElement guardada))
-            {
-                configuraciones[usuario] = recibida;
-                return;
-            }
-            foreach (XElement key in recibida.Elements("key"))
-            {
-                XElement destino = guardada.Elements("key").FirstOrDefault(k => (string)k.Element("Nombre") == (string)key.Element("Nombre"));
-                destino?.SetElementValue("Valor", (string)key.Element("Valor"));
-            }
-        }
+            configuraciones[usuario] = recibida;
     }
 
     public DataSet CheckOperacionesRemotas(string usuario, string machine)

@@ -60,7 +60,7 @@ namespace WELTEVAN.Residente.Tests
             {
                 "start /wait Msiexec /quiet /x {6F1A2B3C-0001-4D5E-8F90-A1B2C3D4E5F6}",
                 "start /wait /d\"" + Path.GetDirectoryName(instalador) + "\" ResidenteSetup-2.0.exe /passive",
-                "start \"\" /wait \"" + Application.ExecutablePath + "\" farmacia1 clave1"
+                "start \"\" /wait \"" + Application.ExecutablePath + "\""
             }, File.ReadAllLines(bat));
             File.Delete(bat);
             Assert.EndsWith("Actualización obligatoria.", Consola.Instance.ListarInfo().Last());

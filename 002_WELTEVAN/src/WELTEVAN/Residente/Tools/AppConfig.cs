@@ -92,6 +92,10 @@ namespace WELTEVAN.Residente.Tools
             string config = (new XElement("appSettings",
         Config.Select(key => new XElement("key",
             new XElement("Nombre", key.Nombre),
+            new XElement("TipoValor", key.TipoValor),
+            new XElement("LongitudMax", key.LongitudMax),
+            new XElement("Leyenda", key.Leyenda),
+            new XElement("SoloLectura", Convert.ToInt32(key.SoloLectura)),
             new XElement("Valor", key.Valor))))).ToString();
             AppVersion.SetConfiguracionResidenteNet(config, idSession);
             Configuracion.ActualizarXMLappSettings(config);

@@ -119,7 +119,8 @@ namespace WELTEVAN.Residente.Tools
             { 
                 sw.WriteLine("start /wait Msiexec /quiet /x " + instaladorProductCode);
                 sw.WriteLine("start /wait /d\"" + Path.GetDirectoryName(pathInstaladorTemp) + "\" " + Path.GetFileName(pathInstaladorTemp) + " /passive");
-                sw.WriteLine("start \"\" /wait \"" + Application.ExecutablePath + "\" " + appConfig.Get("userApp") + " " + appConfig.Get("passApp") );
+                // userApp and passApp stay in the settings: neither goes into this file nor onto the command line.
+                sw.WriteLine("start \"\" /wait \"" + Application.ExecutablePath + "\"");
             }
             return batFile;            
         }
