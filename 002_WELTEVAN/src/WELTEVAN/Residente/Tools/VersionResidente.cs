@@ -21,7 +21,6 @@ namespace WELTEVAN.Residente.Tools
         /// <returns></returns>
         public static bool CheckVersion(int idSession, string appName)
         {
-            AppConfig appConfig = AppConfig.Instance;
             Version _version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
             DataSet ds = AppVersion.AgentVersionCheck(idSession);            
@@ -90,7 +89,7 @@ namespace WELTEVAN.Residente.Tools
                                 console.Add("No hay información sobre la versión actual, para actualizar consulte a soporte técnico.");
                                 return false;
                             }
-                            string BatFilePath = CreateBatFile( infoPorduct[0].productCodeActual, pathTemp, appConfig);
+                            string BatFilePath = CreateBatFile( infoPorduct[0].productCodeActual, pathTemp);
                             if(File.Exists(BatFilePath.ToString()))
                             {
                                 System.Diagnostics.Process.Start( BatFilePath.ToString() );
@@ -109,9 +108,8 @@ namespace WELTEVAN.Residente.Tools
         /// </summary>
         /// <param name="instaladorProductCode">Product Code Actual usado para la Desistalación </param>
         /// <param name="pathInstaladorTemp">Path del Instalador descargado</param>
-        /// <param name="appConfig">target File de aplicacion donde se va a reinciar el Residente</param>
         /// <returns></returns>
-        private static string CreateBatFile(string instaladorProductCode, string pathInstaladorTemp, AppConfig appConfig)
+        private static string CreateBatFile(string instaladorProductCode, string pathInstaladorTemp)
         {
             string batFile = Path.GetTempPath()  + Path.GetRandomFileName() + ".bat";            
             // Usa un StreamWriter para escribir texto en el archivo
