@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Configuration;
-using System.Diagnostics;
 using System.Threading;
 
 using WELTEVAN.Residente.Core.wsFarmaResV2_Prod;
@@ -81,13 +80,9 @@ namespace WELTEVAN.Residente.Core
                     // The counter is incremented inside the comparison. After the first failure it
                     // becomes 1 and the call sleeps, then retries. After the second failure it
                     // becomes 2, the sleep is skipped and the loop condition stops the loop.
-                    if ((retryCount = retryCount + 1) < 2)
+                    if (++retryCount < 2)
                     {
-                        // The stopwatch is started and stopped but its elapsed time is never read;
-                        // only the sleep affects timing.
-                        Stopwatch chrTimer = Stopwatch.StartNew();
                         Thread.Sleep(new TimeSpan(0, 0, 0, 0, 500));
-                        chrTimer.Stop();
                     }
                 }
             } while (ex != null && retryCount < 2);
@@ -162,11 +157,9 @@ namespace WELTEVAN.Residente.Core
 
                 if (ex != null)
                 {
-                    if ((retryCount = retryCount + 1) < 2)
+                    if (++retryCount < 2)
                     {
-                        Stopwatch chrTimer = Stopwatch.StartNew();
                         Thread.Sleep(new TimeSpan(0, 0, 0, 0, 500));
-                        chrTimer.Stop();
                     }
                 }
             } while (ex != null && retryCount < 2);
@@ -232,11 +225,9 @@ namespace WELTEVAN.Residente.Core
 
                 if (ex != null)
                 {
-                    if ((retryCount = retryCount + 1) < 2)
+                    if (++retryCount < 2)
                     {
-                        Stopwatch chrTimer = Stopwatch.StartNew();
                         Thread.Sleep(new TimeSpan(0, 0, 0, 0, 500));
-                        chrTimer.Stop();
                     }
                 }
             } while (ex != null && retryCount < 2);
@@ -296,11 +287,9 @@ namespace WELTEVAN.Residente.Core
 
                 if (ex != null)
                 {
-                    if ((retryCount = retryCount + 1) < 2)
+                    if (++retryCount < 2)
                     {
-                        Stopwatch chrTimer = Stopwatch.StartNew();
                         Thread.Sleep(new TimeSpan(0, 0, 0, 0, 500));
-                        chrTimer.Stop();
                     }
                 }
             } while (ex != null && retryCount < 2);
@@ -361,11 +350,9 @@ namespace WELTEVAN.Residente.Core
 
                 if (ex != null)
                 {
-                    if ((retryCount = retryCount + 1) < 2)
+                    if (++retryCount < 2)
                     {
-                        Stopwatch chrTimer = Stopwatch.StartNew();
                         Thread.Sleep(new TimeSpan(0, 0, 0, 0, 500));
-                        chrTimer.Stop();
                     }
                 }
             } while (ex != null && retryCount < 2);
@@ -428,11 +415,9 @@ namespace WELTEVAN.Residente.Core
 
                 if (ex != null)
                 {
-                    if ((retryCount = retryCount + 1) < 2)
+                    if (++retryCount < 2)
                     {
-                        Stopwatch chrTimer = Stopwatch.StartNew();
                         Thread.Sleep(new TimeSpan(0, 0, 0, 0, 500));
-                        chrTimer.Stop();
                     }
                 }
             } while (ex != null && retryCount < 2);
@@ -492,11 +477,9 @@ namespace WELTEVAN.Residente.Core
 
                 if (ex != null)
                 {
-                    if ((retryCount = retryCount + 1) < 2)
+                    if (++retryCount < 2)
                     {
-                        Stopwatch chrTimer = Stopwatch.StartNew();
                         Thread.Sleep(new TimeSpan(0, 0, 0, 0, 500));
-                        chrTimer.Stop();
                     }
                 }
             } while (ex != null && retryCount < 2);
@@ -557,11 +540,9 @@ namespace WELTEVAN.Residente.Core
 
                 if (ex != null)
                 {
-                    if ((retryCount = retryCount + 1) < 2)
+                    if (++retryCount < 2)
                     {
-                        Stopwatch chrTimer = Stopwatch.StartNew();
                         Thread.Sleep(new TimeSpan(0, 0, 0, 0, 500));
-                        chrTimer.Stop();
                     }
                 }
             } while (ex != null && retryCount < 2);

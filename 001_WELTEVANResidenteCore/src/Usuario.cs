@@ -4,7 +4,6 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System;
 using System.Configuration;
 using System.Data;
-using System.Diagnostics; //Stopwatch
 using System.Threading;   //Thread
 using System.Net;
 
@@ -46,18 +45,18 @@ namespace WELTEVAN.Residente.Core
             switch (ConfigurationManager.AppSettings["activeService"].ToUpper())
             {
                 case "PROD":   //PRODUCTIVO
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2 serv1 = new WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2();
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2 iws_Prod = new WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2();
                     // Whatever the service returns is stored as idSession. The public wrapper also
                     // uses this field to carry error text.
-                    usr.idSession = serv1.Validar_Usuario_Contrasena2(nombreUsuario, clave, PublicIPAddress);
+                    usr.idSession = iws_Prod.Validar_Usuario_Contrasena2(nombreUsuario, clave, PublicIPAddress);
                     break;
                 case "TEST":  //TEST
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2 serv2 = new WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2();
-                    usr.idSession = serv2.Validar_Usuario_Contrasena2(nombreUsuario, clave, PublicIPAddress);
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2 iws_Test = new WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2();
+                    usr.idSession = iws_Test.Validar_Usuario_Contrasena2(nombreUsuario, clave, PublicIPAddress);
                     break;
                 case "LOCAL":  //LOCAL
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2 serv3 = new WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2();
-                    usr.idSession = serv3.Validar_Usuario_Contrasena2(nombreUsuario, clave, PublicIPAddress);
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2 iws_Local = new WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2();
+                    usr.idSession = iws_Local.Validar_Usuario_Contrasena2(nombreUsuario, clave, PublicIPAddress);
                     break;
                 default:
                     throw (new System.Exception("Error en la configuración, la clave activeService contiene un valor incorrecto"));
@@ -73,21 +72,19 @@ namespace WELTEVAN.Residente.Core
 
         private static bool pvVerificaSesion(int idSession)
         {
-            WELTEVAN.Residente.Entities.Usuario usr = new WELTEVAN.Residente.Entities.Usuario();
-
             switch (ConfigurationManager.AppSettings["activeService"].ToUpper())
             {
                 case "PROD":   //PRODUCTIVO
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2 serv1 = new WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2();
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2 iws_Prod = new WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2();
                     // The service result is converted with Convert.ToBoolean, so its value must be
                     // convertible to a boolean or the call counts as a failure and is retried.
-                    return Convert.ToBoolean(serv1.VerificaSesionUsuario(idSession, true));
+                    return Convert.ToBoolean(iws_Prod.VerificaSesionUsuario(idSession, true));
                 case "TEST":  //TEST
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2 serv2 = new WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2();
-                    return Convert.ToBoolean(serv2.VerificaSesionUsuario(idSession, true));
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2 iws_Test = new WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2();
+                    return Convert.ToBoolean(iws_Test.VerificaSesionUsuario(idSession, true));
                 case "LOCAL":  //LOCAL
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2 serv3 = new WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2();
-                    return Convert.ToBoolean(serv3.VerificaSesionUsuario(idSession, true));
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2 iws_Local = new WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2();
+                    return Convert.ToBoolean(iws_Local.VerificaSesionUsuario(idSession, true));
                 default:
                     throw (new System.Exception("Error en la configuración, la clave activeService contiene un valor incorrecto"));
             }
@@ -100,17 +97,17 @@ namespace WELTEVAN.Residente.Core
             switch (ConfigurationManager.AppSettings["activeService"].ToUpper())
             {
                 case "PROD":   //PRODUCTIVO
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2 serv1 = new WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2();
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2 iws_Prod = new WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2();
                     // The name, key and session must be the same ones returned by ValidarUsuario.
-                    respuesta = serv1.LogOut_Usuario(usr.NombreUsuario, usr.ClaveAcceso, usr.idSession);
+                    respuesta = iws_Prod.LogOut_Usuario(usr.NombreUsuario, usr.ClaveAcceso, usr.idSession);
                     break;
                 case "TEST":  //TEST
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2 serv2 = new WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2();
-                    respuesta = serv2.LogOut_Usuario(usr.NombreUsuario, usr.ClaveAcceso, usr.idSession);
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2 iws_Test = new WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2();
+                    respuesta = iws_Test.LogOut_Usuario(usr.NombreUsuario, usr.ClaveAcceso, usr.idSession);
                     break;
                 case "LOCAL":  //LOCAL
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2 serv3 = new WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2();
-                    respuesta = serv3.LogOut_Usuario(usr.NombreUsuario, usr.ClaveAcceso, usr.idSession);
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2 iws_Local = new WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2();
+                    respuesta = iws_Local.LogOut_Usuario(usr.NombreUsuario, usr.ClaveAcceso, usr.idSession);
                     break;
                 default:
                     throw (new System.Exception("Error en la configuración, la clave activeService contiene un valor incorrecto"));
@@ -126,16 +123,16 @@ namespace WELTEVAN.Residente.Core
             switch (ConfigurationManager.AppSettings["activeService"].ToUpper())
             {
                 case "PROD":   //PRODUCTIVO
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2 serv1 = new WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2();
-                    ds = serv1.BuscarFarmaciaPorIdLog(idLog, true);
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2 iws_Prod = new WELTEVAN.Residente.Core.wsFarmaResV2_Prod.wsFarmaResV2();
+                    ds = iws_Prod.BuscarFarmaciaPorIdLog(idLog, true);
                     break;
                 case "TEST":  //TEST
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2 serv2 = new WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2();
-                    ds = serv2.BuscarFarmaciaPorIdLog(idLog, true);
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2 iws_Test = new WELTEVAN.Residente.Core.wsFarmaResV2_Test.wsFarmaResV2();
+                    ds = iws_Test.BuscarFarmaciaPorIdLog(idLog, true);
                     break;
                 case "LOCAL":  //LOCAL
-                    WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2 serv3 = new WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2();
-                    ds = serv3.BuscarFarmaciaPorIdLog(idLog, true);
+                    WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2 iws_Local = new WELTEVAN.Residente.Core.wsFarmaResV2_Local.wsFarmaResV2();
+                    ds = iws_Local.BuscarFarmaciaPorIdLog(idLog, true);
                     break;
                 default:
                     throw (new System.Exception("Error en la configuración, la clave activeService contiene un valor incorrecto"));
@@ -167,9 +164,7 @@ namespace WELTEVAN.Residente.Core
                 // failure ++ntry reaches MAXTRY and the loop exits without waiting.
                 if (vEx != null && ++ntry < MAXTRY)
                 {
-                    Stopwatch sw = Stopwatch.StartNew();
                     Thread.Sleep(500);
-                    sw.Stop();
                 }
             }
             while (vEx != null && ntry < MAXTRY);
@@ -229,9 +224,7 @@ namespace WELTEVAN.Residente.Core
                 }
                 if (vEx != null && ++ntry < MAXTRY)
                 {
-                    Stopwatch sw = Stopwatch.StartNew();
                     Thread.Sleep(500);
-                    sw.Stop();
                 }
             }
             while (vEx != null && ntry < MAXTRY);
@@ -276,9 +269,7 @@ namespace WELTEVAN.Residente.Core
                 }
                 if (vEx != null && ++ntry < MAXTRY)
                 {
-                    Stopwatch sw = Stopwatch.StartNew();
                     Thread.Sleep(500);
-                    sw.Stop();
                 }
             }
             while (vEx != null && ntry < MAXTRY);
@@ -323,9 +314,7 @@ namespace WELTEVAN.Residente.Core
                 // ms pause only before the second.
                 if (vEx != null && ++ntry < MAXTRY)
                 {
-                    Stopwatch sw = Stopwatch.StartNew();
                     Thread.Sleep(500);
-                    sw.Stop();
                 }
             }
             while (vEx != null && ntry < MAXTRY);
