@@ -27,7 +27,7 @@ namespace WELTEVAN.Residente.Core
         }
 
         #region Atributos
-        private WELTEVAN.Residente.Core.Tools.Email internet = new Tools.Email();
+        private WELTEVAN.Residente.Core.Tools.Email email = new Tools.Email();
       
         #endregion
       
@@ -59,18 +59,18 @@ namespace WELTEVAN.Residente.Core
 
                 // StackTrace is null for an exception that was never thrown.
                 if (excepcion.StackTrace != null)
-                    log.ExtendedProperties.Add("Stack Trace", excepcion.StackTrace.ToString());
+                    log.ExtendedProperties.Add("Stack Trace", excepcion.StackTrace);
 
                 log.Severity = System.Diagnostics.TraceEventType.Error;
 
 
                 //para incluir informacion al mensaje
-                UsuarioActivo equipo = UsuarioActivo.Instance;
+                UsuarioActivo usuarioActivo = UsuarioActivo.Instance;
                 // With no active user instance the message is left unset; with no signed-in user
                 // only the exception text is used.
-                if (equipo != null)
-                    if (equipo.usuario != null)
-                        log.Message = "Usuario: " + equipo.usuario.NombreUsuario + " idLog: " + equipo.usuario.idSession + " message: " + excepcion.Message;
+                if (usuarioActivo != null)
+                    if (usuarioActivo.usuario != null)
+                        log.Message = "Usuario: " + usuarioActivo.usuario.NombreUsuario + " idLog: " + usuarioActivo.usuario.idSession + " message: " + excepcion.Message;
                     else
                         log.Message = excepcion.Message;
                 
@@ -85,7 +85,7 @@ namespace WELTEVAN.Residente.Core
                     log.ExtendedProperties.Add("Inner Exception (" + i.ToString() + ")", ex.InnerException.Message);
                     if (ex.InnerException.StackTrace != null)
                     {
-                        log.ExtendedProperties.Add("Inner Exception Stack Trace(" + i.ToString() + ")", ex.InnerException.StackTrace.ToString());
+                        log.ExtendedProperties.Add("Inner Exception Stack Trace(" + i.ToString() + ")", ex.InnerException.StackTrace);
                     }
                     ex = ex.InnerException;
                     i++;
@@ -101,7 +101,7 @@ namespace WELTEVAN.Residente.Core
                 // makes the send fail, and the entry already written is still returned.
                 if (ConfigurationManager.AppSettings["EnviarErrores"] == "1")
                 {
-                    bool ss = internet.EnviarEmail(System.Configuration.ConfigurationManager.AppSettings["EmailDestinatarioErrores"],//Email destinatario
+                    email.EnviarEmail(System.Configuration.ConfigurationManager.AppSettings["EmailDestinatarioErrores"],//Email destinatario
                         System.Configuration.ConfigurationManager.AppSettings["EmailCopiaErrores"],//Email copias
                         log.ToString(), //Cuerpo del email
                         System.Configuration.ConfigurationManager.AppSettings["EmailTituloErrores"],//Title Email

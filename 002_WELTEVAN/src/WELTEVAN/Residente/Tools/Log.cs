@@ -29,7 +29,7 @@ namespace WELTEVAN.Residente.Tools
         #endregion //Parámetros internos singleton
                 
         #region variables
-        private Email internet = new Email();
+        private Email email = new Email();
         #endregion //variables
         AppConfig AppConfig = AppConfig.Instance;
 
@@ -64,7 +64,7 @@ namespace WELTEVAN.Residente.Tools
                 entrada.TimeStamp = DateTime.Now;
                 
                 if (excepcion.StackTrace != null)
-                    entrada.ExtendedProperties.Add("Stack Trace", excepcion.StackTrace.ToString());
+                    entrada.ExtendedProperties.Add("Stack Trace", excepcion.StackTrace);
                 
                 entrada.Severity = TraceEventType.Error;
 
@@ -87,7 +87,7 @@ namespace WELTEVAN.Residente.Tools
                     entrada.ExtendedProperties.Add("Inner Exception (" + cont.ToString() +")", exAux.InnerException.Message);
                     if (exAux.InnerException.StackTrace != null)
                     {
-                        entrada.ExtendedProperties.Add("Inner Exception Stack Trace(" +  cont.ToString() +")", exAux.InnerException.StackTrace.ToString());
+                        entrada.ExtendedProperties.Add("Inner Exception Stack Trace(" +  cont.ToString() +")", exAux.InnerException.StackTrace);
 
                     }
                     exAux = exAux.InnerException;
@@ -101,11 +101,11 @@ namespace WELTEVAN.Residente.Tools
                     log.Write(entrada);
                 }
 
-                // E-mail is sent only when the setting is exactly "1". Any other value, or a
-                // missing one, logs without mailing.
+                // E-mail is sent only when the setting is exactly "1"; any other value logs without
+                // mailing. A missing one makes Get throw, and the catch below writes an Info entry.
                 if (this.AppConfig.Get("EnviarErrores") == "1")
                 {
-                    bool exito = internet.EnviarEmail(this.AppConfig.Get("EmailDestinatarioErrores"), this.AppConfig.Get("EmailCopiaErrores"), entrada.ToString(), this.AppConfig.Get("EmailTituloErrores"), this.AppConfig.Get("EmailDirLocal"), null);
+                    email.EnviarEmail(this.AppConfig.Get("EmailDestinatarioErrores"), this.AppConfig.Get("EmailCopiaErrores"), entrada.ToString(), this.AppConfig.Get("EmailTituloErrores"), this.AppConfig.Get("EmailDirLocal"), null);
                 }
                 
                 // The formatted entry is returned whether or not the e-mail was sent.
