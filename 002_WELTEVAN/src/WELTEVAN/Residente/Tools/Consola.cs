@@ -86,7 +86,7 @@ namespace WELTEVAN.Residente.Tools
 
         private void DepurarConsola()
         {
-            listado = new List<string>() { DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + " - Se exedió el límite de la consola, se reinicia el listado"};
+            listado = new List<string>() { DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + Constantes.mensajeExcedeLimite};
         }
     }
 }

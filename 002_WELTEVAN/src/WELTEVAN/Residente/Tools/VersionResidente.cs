@@ -43,7 +43,7 @@ namespace WELTEVAN.Residente.Tools
                 ).Where(x => Path.GetFileNameWithoutExtension(x.appName) == appName).FirstOrDefault();
                 if (appInfo != null)
                 {
-                    string[] version = appInfo.version.Split(Convert.ToChar("."));
+                    string[] version = appInfo.version.Split('.');
                     Consola console = Consola.Instance;
                     if (_version.Major < Convert.ToInt32(version[0]) || (_version.Major == Convert.ToInt32(version[0]) && _version.Minor < Convert.ToInt32(version[1])))
                     {
@@ -79,21 +79,21 @@ namespace WELTEVAN.Residente.Tools
 
                              }
                             ); 
-                            var infoPorduct = appInfoActual.ToList();
-                            if(infoPorduct == null){
+                            var infoProduct = appInfoActual.ToList();
+                            if(infoProduct == null){
                                 console.Add("La consulta sobre la versión actual arrojó un resultado erroneo, para actualizar consulte a soporte técnico.");                            
                                 return false;
                             }
-                            if (infoPorduct.Count == 0)
+                            if (infoProduct.Count == 0)
                             {
                                 console.Add("No hay información sobre la versión actual, para actualizar consulte a soporte técnico.");
                                 return false;
                             }
-                            string BatFilePath = CreateBatFile( infoPorduct[0].productCodeActual, pathTemp);
-                            if(File.Exists(BatFilePath.ToString()))
+                            string BatFilePath = CreateBatFile( infoProduct[0].productCodeActual, pathTemp);
+                            if(File.Exists(BatFilePath))
                             {
-                                System.Diagnostics.Process.Start( BatFilePath.ToString() );
-                                console.Add("Se inicio el proceso de autoinstalación de la aplicación: " + infoPorduct[0].appName + "  Versión: " + infoPorduct[0].version );
+                                System.Diagnostics.Process.Start( BatFilePath );
+                                console.Add("Se inicio el proceso de autoinstalación de la aplicación: " + infoProduct[0].appName + "  Versión: " + infoProduct[0].version );
                                 return true;
                             }
                         }                        
