@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using WELTEVAN.Residente.Entities;
 using WELTEVAN.Residente.Tools;
 
 namespace WELTEVAN.Residente.Win
@@ -9,7 +10,7 @@ namespace WELTEVAN.Residente.Win
     {
         //Instancias
         private Log log = Log.Instance;
-        private Consola c = Consola.Instance;
+        private Consola consola = Consola.Instance;
 
         public frmConfiguracionInicio()
         {
@@ -31,7 +32,7 @@ namespace WELTEVAN.Residente.Win
             catch (Exception ex)
             {
                 log.EscribirLog(ex);
-                c.Add(ex.Message);
+                consola.Add(ex.Message);
                 if (Environment.OSVersion.Version.Major >= 6) AutoClosingMessageBox.Show(ex.Message, "Leer configuración de inicio de aplicación", MessageBoxIcon.Exclamation, 10000);
                 else MessageBox.Show(ex.Message, "Leer configuración de inicio de aplicación", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
@@ -43,12 +44,12 @@ namespace WELTEVAN.Residente.Win
             {
                 // An empty string is stored rather than deleting the value. The reader maps both
                 // empty and missing to "do not start".
-                if (rbNoIniciar.Checked) Registry.SetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows\CurrentVersion\Run\", @"Residente.Net", string.Empty, RegistryValueKind.String);
+                if (rbNoIniciar.Checked) Registry.SetValue(Constantes.initRunRoot, Constantes.keyRegistry, string.Empty, RegistryValueKind.String);
             }
             catch (UnauthorizedAccessException unex)
             {
                 // Permission errors go to the console only; they are not written to the log.
-                c.Add(unex.Message);
+                consola.Add(unex.Message);
                 if (Environment.OSVersion.Version.Major >= 6) AutoClosingMessageBox.Show("Su usuario no tiene permisos para modificar el registro de Windows, comuniquese con el administrador del equipo", "Cambiar configuración de inicio de aplicación", MessageBoxIcon.Exclamation, 10000);
                 else MessageBox.Show("Su usuario no tiene permisos para modificar el registro de Windows, comuniquese con el administrador del equipo", "Cambiar configuración de inicio de aplicación", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 
@@ -56,7 +57,7 @@ namespace WELTEVAN.Residente.Win
             catch (Exception ex)
             {
                 log.EscribirLog(ex);
-                c.Add(ex.Message);
+                consola.Add(ex.Message);
                 if (Environment.OSVersion.Version.Major >= 6) AutoClosingMessageBox.Show(ex.Message, "Cambiar configuración de inicio de aplicación", MessageBoxIcon.Exclamation, 5000);
                 else MessageBox.Show(ex.Message, "Cambiar configuración de inicio de aplicación", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
@@ -78,11 +79,11 @@ namespace WELTEVAN.Residente.Win
             {
                 // The reader recognises this option by the substring "WELTEVAN.Residente.Win" in
                 // the path, so a new path must keep it.
-                if (rbIniciarConSO.Checked) Registry.SetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows\CurrentVersion\Run\", @"Residente.Net", @"C:\WELTEVAN\Residente.Net\WELTEVAN.Residente.Win.exe", RegistryValueKind.String);
+                if (rbIniciarConSO.Checked) Registry.SetValue(Constantes.initRunRoot, Constantes.keyRegistry, Constantes.PathApplication, RegistryValueKind.String);
             }
             catch (UnauthorizedAccessException unex)
             {
-                c.Add(unex.Message);
+                consola.Add(unex.Message);
                 if (Environment.OSVersion.Version.Major >= 6) AutoClosingMessageBox.Show("Su usuario no tiene permisos para modificar el registro de Windows, comuniquese con el administrador del equipo", "Cambiar configuración de inicio de aplicación", MessageBoxIcon.Exclamation, 10000);
                 else MessageBox.Show("Su usuario no tiene permisos para modificar el registro de Windows, comuniquese con el administrador del equipo", "Cambiar configuración de inicio de aplicación", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 
@@ -90,7 +91,7 @@ namespace WELTEVAN.Residente.Win
             catch (Exception ex)
             {
                 log.EscribirLog(ex);
-                c.Add(ex.Message);
+                consola.Add(ex.Message);
                 if (Environment.OSVersion.Version.Major >= 6) AutoClosingMessageBox.Show(ex.Message, "Cambiar configuración de inicio de aplicación", MessageBoxIcon.Exclamation, 5000);
                 else MessageBox.Show(ex.Message, "Cambiar configuración de inicio de aplicación", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
@@ -106,11 +107,11 @@ namespace WELTEVAN.Residente.Win
             {
                 // The reader checks for "delay.vbs" before the executable name, so this file name
                 // must stay in the path.
-                if (rbInicioDemorado.Checked) Registry.SetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows\CurrentVersion\Run\", @"Residente.Net", @"C:\WELTEVAN\Residente.Net\delay.vbs", RegistryValueKind.String);
+                if (rbInicioDemorado.Checked) Registry.SetValue(Constantes.initRunRoot, Constantes.keyRegistry, Constantes.PathScriptInicio, RegistryValueKind.String);
             }
             catch (UnauthorizedAccessException unex)
             {
-                c.Add(unex.Message);
+                consola.Add(unex.Message);
                 if (Environment.OSVersion.Version.Major >= 6) AutoClosingMessageBox.Show("Su usuario no tiene permisos para modificar el registro de Windows, comuniquese con el administrador del equipo", "Cambiar configuración de inicio de aplicación", MessageBoxIcon.Exclamation, 10000);
                 else MessageBox.Show("Su usuario no tiene permisos para modificar el registro de Windows, comuniquese con el administrador del equipo", "Cambiar configuración de inicio de aplicación", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 
@@ -118,7 +119,7 @@ namespace WELTEVAN.Residente.Win
             catch (Exception ex)
             {
                 log.EscribirLog(ex);
-                c.Add(ex.Message);
+                consola.Add(ex.Message);
                 if (Environment.OSVersion.Version.Major >= 6) AutoClosingMessageBox.Show(ex.Message, "Cambiar configuración de inicio de aplicación", MessageBoxIcon.Exclamation, 5000);
                 else MessageBox.Show(ex.Message, "Cambiar configuración de inicio de aplicación", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
@@ -137,7 +138,7 @@ namespace WELTEVAN.Residente.Win
             catch (Exception ex)
             {
                 log.EscribirLog(ex);
-                c.Add(ex.Message);
+                consola.Add(ex.Message);
             }
         }
 
@@ -148,7 +149,7 @@ namespace WELTEVAN.Residente.Win
         private void LeerConfiguracionDelRegistro()
         {
             //esta clave nos indica las acciones a hacer al iniciar windows
-            object regKey = Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows\CurrentVersion\Run\", @"Residente.Net", "ValorNoEncontrado");
+            object regKey = Registry.GetValue(Constantes.initRunRoot, Constantes.keyRegistry, "ValorNoEncontrado");
             // GetValue returns null when the Run key itself does not exist, and returns the
             // "ValorNoEncontrado" default when the key exists but the value does not.
             if (regKey == null) rbNoIniciar.Checked = true;
